@@ -19,6 +19,7 @@ namespace KNmRcotiBD.ServiceReference {
         object AS_DataRequest(string ProviderName, object[] Data);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKNmRcotiWCF/AS_GetProviderNames", ReplyAction="http://kactus/IKNmRcotiWCF/AS_GetProviderNamesResponse")]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(object[]))]
         object AS_GetProviderNames();
         
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKNmRcotiWCF/AS_GetParams", ReplyAction="http://kactus/IKNmRcotiWCF/AS_GetParamsResponse")]
