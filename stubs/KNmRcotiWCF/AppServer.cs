@@ -70,6 +70,12 @@ namespace KNmRcotiWCF
             }
         }
 
+        /// <summary>The first column of the rows that sql reads.</summary>
+        private static object[] Column(string sql, params object[] args)
+        {
+            return Query(sql, args).Select(row => ((object[])row)[0]).ToArray();
+        }
+
         private static string Table(string provider)
         {
             return "\"" + provider.Replace("\"", "\"\"") + "\"";
@@ -78,8 +84,8 @@ namespace KNmRcotiWCF
         /// <summary>SELECT of the provider's rows whose first column is in the list that follows.</summary>
         private static string SelectByFirstColumn(string provider)
         {
-            object firstColumn = ((object[])Query("SELECT name FROM pragma_table_info(?) WHERE cid = 0", provider)[0])[0];
-            return "SELECT * FROM " + Table(provider) + " WHERE " + Table((string)firstColumn) + " IN ";
+            string firstColumn = (string)Column("SELECT name FROM pragma_table_info(?) WHERE cid = 0", provider)[0];
+            return "SELECT * FROM " + Table(provider) + " WHERE " + Table(firstColumn) + " IN ";
         }
 
         private void CheckLogin()
@@ -107,13 +113,13 @@ namespace KNmRcotiWCF
         public object AS_GetProviderNames()
         {
             CheckLogin();
-            return Query("SELECT name FROM sqlite_master WHERE type = 'table'").Select(row => ((object[])row)[0]).ToArray();
+            return Column("SELECT name FROM sqlite_master WHERE type = 'table'");
         }
 
         public object AS_GetParams(string ProviderName, ref object OwnerData)
         {
             CheckLogin();
-            return Query("SELECT name FROM pragma_table_info(?)", ProviderName).Select(row => ((object[])row)[0]).ToArray();
+            return Column("SELECT name FROM pragma_table_info(?)", ProviderName);
         }
 
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
@@ -210,7 +216,7 @@ namespace KNmRcotiWCF
         public void BuscarPathProgramaArreglo(object[] pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object[] pDataOUT)
         {
             CheckLogin();
-            pDataOUT = pArrPrograma.Select(code => ((object[])Query("SELECT ruta FROM programas WHERE codigo = ?", code).FirstOrDefault() ?? new object[] { "" })[0]).ToArray();
+            pDataOUT = pArrPrograma.Select(code => Column("SELECT ruta FROM programas WHERE codigo = ?", code).DefaultIfEmpty("").First()).ToArray();
         }
 
         public int GenerarRMT(object[] pDataIN)
