@@ -64,12 +64,8 @@ namespace KNmRcotiBD
                  }
                  catch (TimeoutException rr)
                  {
-                     // A timeout is handled like a communication failure: reconnect, log in, and
-                     // resend the same delta once. If the first attempt reached the server, the
-                     // updates may be applied twice.
-                     InicializaServer();
-                     Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                     return ((Result != null) ? Result : DBNull.Value);
+                     // A timeout is not retried: the server may already have applied the delta.
+                     throw new COMException(rr.GetType().FullName + Message);
                  }
                  catch (Exception e)
                  {                                                                                                                  
@@ -283,14 +279,18 @@ namespace KNmRcotiBD
             g_valueB = valueB;
             // The constructor arguments are kept in fields so InicializaServer can rebuild the
             // same channel later. Every other member dereferences com, so this must be called
-            // before any other method.
+            // before any other method. A channel already open is aborted before it is replaced.
+            if (com != null)
+            {
+                ((IClientChannel)com).Abort();
+            }
             com = new ServiceWrapper<IAppServerContract>(valueA, valueB).Channel;
         }
 
         private void InicializaServer()
          {
-             // Set_Appserver builds a new channel from the saved endpoint values and replaces the
-             // field; the old channel is not closed here.
+             // Set_Appserver aborts the old channel and builds a new one from the saved endpoint
+             // values.
              Set_Appserver(g_valueA, g_valueB);
              // InicializaServer replays the arguments saved by the last ProgramLogin, so a
              // reconnect only logs in again if ProgramLogin has already run once on this instance.
@@ -348,13 +348,11 @@ namespace KNmRcotiBD
             }
             catch (CommunicationException CommunicationErr)
             {  
-                // Communication failures and timeouts during login are not thrown. They return 0
-                // with the message in p_txtError and 0 in p_data_out. Because InicializaServer
-                // treats only 1 as failure, a login that hit a transport error counts as success
-                // there.
+                // Communication failures and timeouts during login are not thrown. They return 1,
+                // a failed login, with the message in p_txtError and 0 in p_data_out.
                 p_data_out = 0;
                 p_txtError = CommunicationErr.Message;
-                return 0; 
+                return 1; 
                 
             }
             catch (TimeoutException Ex)
@@ -363,7 +361,7 @@ namespace KNmRcotiBD
               
                 p_data_out = 0;
                 p_txtError = Ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {
@@ -587,8 +585,8 @@ namespace KNmRcotiBD
             }
             catch (CommunicationException CommunicationErr)
             {   
-                // EjecutarSQL reconnects and retries once, as AS_GetRecords does. A timed-out
-                // statement may therefore run twice on the server.
+                // After a communication failure EjecutarSQL reconnects and retries once, as
+                // AS_GetRecords does.
                 InicializaServer();
                 Datos_In = (object[])pDataIN;
                 r = com.EjecutarSQL(Datos_In, out Datos_Out, out pStError);
@@ -598,11 +596,8 @@ namespace KNmRcotiBD
             }
             catch (TimeoutException Ex)
             {
-                InicializaServer();
-                Datos_In = (object[])pDataIN;
-                r = com.EjecutarSQL(Datos_In, out Datos_Out, out pStError);
-                pDataOUT = Datos_Out;
-                return r;
+                // A timeout is not retried: the server may already have run the statement.
+                throw new COMException(Ex.GetType().FullName + "  " + Message);
             }
             catch (Exception err)
             {
