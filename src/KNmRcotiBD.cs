@@ -9,7 +9,7 @@ namespace KNmRcotiBD
 	[ComVisible(true), Guid("ECD90247-485A-4B23-B3BF-15466F2FF67E")]
 	public interface IKNmRcoti
         {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         System.Int32 ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);         	
         System.Int32 Generic(System.Object pDataIN, out System.Object pDataOUT);        
         System.DateTime BuscarFechaServidor();
@@ -31,8 +31,8 @@ namespace KNmRcotiBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
             #region AppServer
             /// <summary>
             /// This text is shown to the client when a timeout or communication failure is not
@@ -273,10 +273,10 @@ namespace KNmRcotiBD
      
          }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             // The constructor arguments are kept in fields so InicializaServer can rebuild the
             // same channel later. Every other member dereferences com, so this must be called
             // before any other method. A channel already open is aborted before it is replaced.
@@ -284,14 +284,14 @@ namespace KNmRcotiBD
             {
                 ((IClientChannel)com).Abort();
             }
-            com = new ServiceWrapper<IAppServerContract>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IAppServerContract>(host, port).Channel;
         }
 
         private void InicializaServer()
          {
              // Set_Appserver aborts the old channel and builds a new one from the saved endpoint
              // values.
-             Set_Appserver(g_valueA, g_valueB);
+             Set_Appserver(g_host, g_port);
              // InicializaServer replays the arguments saved by the last ProgramLogin, so a
              // reconnect only logs in again if ProgramLogin has already run once on this instance.
              // A result of 1 from the login is taken as failure and raised with the server's error

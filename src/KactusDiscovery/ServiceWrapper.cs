@@ -7,17 +7,16 @@ using System.ServiceModel.Description;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Opens a channel of T to the app server at net.tcp://{valueA}:{valueB}/KNmRcotiWCF, where
-    /// valueA is the host name and valueB the port.
+    /// Opens a channel of T to the app server at net.tcp://{host}:{port}/KNmRcotiWCF.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/KNmRcotiWCF"));
+                new EndpointAddress("net.tcp://" + host + ":" + port + "/KNmRcotiWCF"));
             KnownTypesBehavior.Apply(factory.Endpoint);
             Channel = factory.CreateChannel();
         }
