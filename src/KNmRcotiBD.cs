@@ -62,10 +62,10 @@ namespace KNmRcotiBD
                      Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                      return ((Result != null) ? Result : DBNull.Value);
                  }
-                 catch (TimeoutException rr)
+                 catch (TimeoutException Ex)
                  {
                      // A timeout is not retried: the server may already have applied the delta.
-                     throw new COMException(rr.GetType().FullName + Message);
+                     throw new COMException(Ex.GetType().FullName + Message);
                  }
                  catch (Exception e)
                  {                                                                                                                  
@@ -112,7 +112,7 @@ namespace KNmRcotiBD
                      Params = "";
                      return Result;
                      }
-                 catch (TimeoutException rr)
+                 catch (TimeoutException Ex)
                      {
                      InicializaServer();
                      Result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Params2, ref OwnerData);
@@ -153,11 +153,11 @@ namespace KNmRcotiBD
                      InicializaServer();
                      return com.AS_DataRequest(ProviderName, Data2);
                  }
-                 catch (TimeoutException rr)
+                 catch (TimeoutException Ex)
                  {
                      // A timeout here is not retried. It is reported with the inactivity message,
                      // so the client prompts the user to sign in again.
-                     throw new COMException(rr.GetType().FullName + Message);
+                     throw new COMException(Ex.GetType().FullName + Message);
                  }
                  catch (Exception e)
                  {
@@ -181,9 +181,9 @@ namespace KNmRcotiBD
                  InicializaServer();
                  return com.AS_GetProviderNames();
              }
-             catch (TimeoutException rr)
+             catch (TimeoutException Ex)
              {
-                 throw new COMException(rr.GetType().FullName + Message);
+                 throw new COMException(Ex.GetType().FullName + Message);
              }
              catch (Exception e)
              {
@@ -207,9 +207,9 @@ namespace KNmRcotiBD
                  InicializaServer();
                  return com.AS_GetParams(ProviderName, ref OwnerData);
              }
-             catch (TimeoutException rr)
+             catch (TimeoutException Ex)
              {
-                 throw new COMException(rr.GetType().FullName + Message);
+                 throw new COMException(Ex.GetType().FullName + Message);
              }
              catch (Exception e)
              {
@@ -234,9 +234,9 @@ namespace KNmRcotiBD
                  InicializaServer();
                  return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
              }
-             catch (TimeoutException rr)
+             catch (TimeoutException Ex)
              {
-                 throw new COMException(rr.GetType().FullName + Message);
+                 throw new COMException(Ex.GetType().FullName + Message);
              }
              catch (Exception e)
              {
@@ -261,9 +261,9 @@ namespace KNmRcotiBD
                  // with its own message.
                  throw new COMException(CommunicationErr.Message);
              }
-             catch (TimeoutException rr)
+             catch (TimeoutException Ex)
              {
-                 throw new COMException(rr.GetType().FullName + Message);
+                 throw new COMException(Ex.GetType().FullName + Message);
              }
              catch (Exception e)
              {
