@@ -513,8 +513,7 @@ namespace KNmRcotiBD
             try
             {
                 object[] Datos_In = (object[])pDataIN;
-                Int32 result = com.GenerarRMT(Datos_In);
-                return result;
+                return com.GenerarRMT(Datos_In);
             }
             catch (FaultException e)
             {
